@@ -92,7 +92,7 @@ namespace Melbelor.ZAF.Flow.UI
 			AddTextBoxColumn(NZCTxtStrings.Subject, m_strSubjectColumnName, true, false);
 
 			// Add columns for all variables that are selected for the measurements
-			foreach (NZCVlstSVariable variable in Experiment.GetVariablesSelectedForMeasurementType(VariableType.IndependentVariable, MeasurementType.VideoMeasurement))
+			foreach (NZCVlstSVariable variable in Experiment.GetVariablesSelectedForMeasurementType(VariableType.IndependentVariable, MeasurementType.Flow))
 			{
 				// The column name is built from the variable name, so two selected variables with
 				// the same name would produce clashing column names.

@@ -1,11 +1,11 @@
 using Melbelor.ZAF.Base.Service;
-using Melbelor.ZAF.Base.Service.DataClasses_1;
+using Melbelor.ZAF.Base.Service.DataClasses;
 using Melbelor.ZAF.Base.UI;
 using Melbelor.ZAF.Flow.Service;
-using Melbelor.ZAF.Flow.Service.DataClasses_1;
+using Melbelor.ZAF.Flow.Service.DataClasses;
 using Melbelor.ZAF.Text;
 using Melbelor.ZAF.VariableList.Service;
-using Melbelor.ZAF.VariableList.Service.DataClasses_1;
+using Melbelor.ZAF.VariableList.Service.DataClasses;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -49,7 +49,7 @@ namespace Melbelor.ZAF.Flow.UI
         #region Initialization
 
         public NZCFlwUIGridControllerTrials(DataGridView dataGridView, Button btnAddVideos, Button btnRemoveVideos, NZIBaseUIMainInterface mainInterface)
-            : base(dataGridView, mainInterface, null, null)
+            : base(dataGridView, mainInterface)
         {
             m_btnAddVideos = btnAddVideos;
             m_btnAddVideos.Click += new EventHandler(m_btnAddVideos_Click);
@@ -83,7 +83,7 @@ namespace Melbelor.ZAF.Flow.UI
             // One column per independent variable selected for flow measurements. The column name
             // is the variable name plus "Column", so two variables with the same name would
             // produce clashing column names.
-            foreach (NZCVlstSVariable variable in Experiment.GetVariablesSelectedForMeasurementType(VariableType.IV, MeasurementType.Flow))
+            foreach (NZCVlstSVariable variable in Experiment.GetVariablesSelectedForMeasurementType(VariableType.IndependentVariable, MeasurementType.Flow))
             {
                 string strColumnName = variable.Name + "Column";
                 m_lstIVColumnNames.Add(strColumnName);
