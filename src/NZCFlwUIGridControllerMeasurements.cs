@@ -177,6 +177,7 @@ namespace Melbelor.ZAF.Flow.UI
 		{
 			switch (e)
 			{
+				case ApplicationEvent.ExperimentActiveTrialChanged:
 				case ApplicationEvent.FlowObserverAdded:
 				case ApplicationEvent.FlowObserverRemoved:
 				case ApplicationEvent.FlowObserverTransferred:

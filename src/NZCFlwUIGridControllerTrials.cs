@@ -61,6 +61,7 @@ namespace Melbelor.ZAF.Flow.UI
 
             Grid.CellContentClick += new DataGridViewCellEventHandler(Grid_CellContentClick);
             Grid.SelectionChanged += new EventHandler(Grid_SelectionChanged);
+            Grid.CellValueChanged += new DataGridViewCellEventHandler(Grid_CellValueChanged);
 
             // Must run after the map is created and the handlers are attached, because filling the
             // grid reads the map and raises SelectionChanged.
@@ -433,6 +434,15 @@ namespace Melbelor.ZAF.Flow.UI
                 Grid.ClearSelection();
             }
             UpdateButtonStates();
+        }
+
+        private void Grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            // Keeps a typed description; values written by the fill are not edits
+            if (!IsFillingGrid && e.RowIndex >= 0 && e.ColumnIndex == Grid.Columns[m_strDescriptionColumnName].Index)
+            {
+                ((NZCFlwSFlowTrial)Grid.Rows[e.RowIndex].Tag).Description = (string)Grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+            }
         }
         #endregion // Event Handlers
     }
