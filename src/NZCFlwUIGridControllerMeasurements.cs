@@ -569,14 +569,12 @@ namespace Melbelor.ZAF.Flow.UI
 			{
 				m_contextMenuItemDeleteSubjects.Visible = true;
 				m_contextMenuItemDeleteSubjects.Text = m_subjectAndMeasurementSelectionInterface.GetDeleteSubjectsItemString();
-				// The edit item's visibility is only updated when subjects are selected. With only
-				// measurements selected, it keeps whatever visibility it had the last time the
-				// menu opened.
 				m_contextMenuItemEditVariableValues.Visible = m_subjectAndMeasurementSelectionInterface.GetShowEditVariableValuesForSelectedSubjects();
 			}
 			else
 			{
 				m_contextMenuItemDeleteSubjects.Visible = false;
+				m_contextMenuItemEditVariableValues.Visible = false;
 			}
 		}
 

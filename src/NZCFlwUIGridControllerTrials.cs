@@ -329,40 +329,42 @@ namespace Melbelor.ZAF.Flow.UI
 
         private void OnAddVideos()
         {
-            OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.CheckFileExists = true;
-            openFileDialog.Multiselect = true;
-            openFileDialog.Filter = NZCTxtStrings.FilterVideoFiles;
-
-            string strLastUsedFolder = Experiment.GetLastUsedMediaFolderForMeasurementType(MeasurementType.Flow);
-            if (!string.IsNullOrEmpty(strLastUsedFolder) && System.IO.Directory.Exists(strLastUsedFolder))
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
             {
-                openFileDialog.InitialDirectory = strLastUsedFolder;
-            }
+                openFileDialog.CheckFileExists = true;
+                openFileDialog.Multiselect = true;
+                openFileDialog.Filter = NZCTxtStrings.FilterVideoFiles;
 
-            if (openFileDialog.ShowDialog() == DialogResult.OK)
-            {
-                NZCFlwSFlowTrial firstTrialAdded = null;
-                Cursor.Current = Cursors.WaitCursor;
-                foreach (string strFileName in openFileDialog.FileNames)
+                string strLastUsedFolder = Experiment.GetLastUsedMediaFolderForMeasurementType(MeasurementType.Flow);
+                if (!string.IsNullOrEmpty(strLastUsedFolder) && System.IO.Directory.Exists(strLastUsedFolder))
                 {
-                    NZCFlwSFlowTrial addedTrial = Experiment.AddFlowTrial(strFileName);
-                    // Only the first file picked determines the remembered folder and the trial
-                    // made active, since all selected files come from a single dialog folder.
-                    if (firstTrialAdded == null)
-                    {
-                        firstTrialAdded = addedTrial;
-                        Experiment.SetMeasurementTypeLastUsedMediaFolder(MeasurementType.Flow, System.IO.Path.GetDirectoryName(strFileName));
-                    }
+                    openFileDialog.InitialDirectory = strLastUsedFolder;
                 }
-                // If AddFlowTrial throws, this line is skipped and the cursor stays on wait.
-                Cursor.Current = Cursors.Default;
 
-                // Select first added video (so you only have to press start acquisition,
-                // in case all videos are the same)
-                if (firstTrialAdded != null)
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    Experiment.SelectActiveFlowTrial(firstTrialAdded);
+                    NZCFlwSFlowTrial firstTrialAdded = null;
+                    Cursor.Current = Cursors.WaitCursor;
+                    foreach (string strFileName in openFileDialog.FileNames)
+                    {
+                        NZCFlwSFlowTrial addedTrial = Experiment.AddFlowTrial(strFileName);
+                        // Only the first file picked determines the remembered folder and the trial
+                        // made active, since all selected files come from a single dialog folder.
+                        if (firstTrialAdded == null)
+                        {
+                            firstTrialAdded = addedTrial;
+                            Experiment.SetMeasurementTypeLastUsedMediaFolder(MeasurementType.Flow, System.IO.Path.GetDirectoryName(strFileName));
+                        }
+                    }
+                    // If AddFlowTrial throws, this line is skipped and the cursor stays on wait.
+                    Cursor.Current = Cursors.Default;
+
+                    // Select first added video (so you only have to press start acquisition,
+                    // in case all videos are the same)
+                    if (firstTrialAdded != null)
+                    {
+                        Experiment.SelectActiveFlowTrial(firstTrialAdded);
+                    }
                 }
             }
         }
