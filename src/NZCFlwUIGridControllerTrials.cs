@@ -77,8 +77,8 @@ namespace Melbelor.ZAF.Flow.UI
             selectionColumn.MinimumWidth = 5;
             selectionColumn.ReadOnly = true;
 
-            DataGridViewTextBoxColumn cmbVideoColumn = AddTextBoxColumn(NZCTxtStrings.VideoFile, m_strVideoFileColumnName, true, false, DataGridViewAutoSizeColumnMode.None);
-            cmbVideoColumn.Width = 100;
+            DataGridViewTextBoxColumn videoFileColumn = AddTextBoxColumn(NZCTxtStrings.VideoFile, m_strVideoFileColumnName, true, false, DataGridViewAutoSizeColumnMode.None);
+            videoFileColumn.Width = 100;
             AddTextBoxColumn(NZCTxtStrings.Subjects, m_strSubjectsColumnName, true, false);
 
             // One column per independent variable selected for flow measurements. The column name
