@@ -195,15 +195,15 @@ namespace Melbelor.ZAF.Flow.UI
 					break;
 
 				case ApplicationEvent.FlowMeasurementBoundsChanged:
-					NZCBaseSEventHint<NZCBaseSMeasurementBase> dataMeasurement = hint as NZCBaseSEventHint<NZCBaseSMeasurementBase>;
-					// The hint is checked before use because dataMeasurement would be null for any
+					NZCBaseSEventHint<NZCBaseSMeasurementBase> measurementHint = hint as NZCBaseSEventHint<NZCBaseSMeasurementBase>;
+					// The hint is checked before use because measurementHint would be null for any
 					// other hint type. The cast on the next line throws if Data is not a flow
 					// measurement.
-					if (!(hint is NZCBaseSEventHint<NZCBaseSMeasurementBase>))
+					if (measurementHint == null)
 					{
 						throw new ArgumentException("Invalid hint");
 					}
-					NZCFlwSFlowMeasurement measurement = (NZCFlwSFlowMeasurement)dataMeasurement.Data;
+					NZCFlwSFlowMeasurement measurement = (NZCFlwSFlowMeasurement)measurementHint.Data;
 					// A measurement with no row in this grid, for example one from another trial,
 					// is ignored.
 					if (m_mapMeasurementToRowIndex.ContainsKey(measurement))

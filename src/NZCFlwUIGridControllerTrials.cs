@@ -159,12 +159,12 @@ namespace Melbelor.ZAF.Flow.UI
                 case ApplicationEvent.SubjectChanged:
                     // The hint must carry a subject. A flow subject cast is applied to its data,
                     // so a subject of another kind would throw InvalidCastException here.
-                    NZCBaseSEventHint<NZCBaseSSubjectBase> eh1 = hint as NZCBaseSEventHint<NZCBaseSSubjectBase>;
-                    if (!(hint is NZCBaseSEventHint<NZCBaseSSubjectBase>))
+                    NZCBaseSEventHint<NZCBaseSSubjectBase> subjectHint = hint as NZCBaseSEventHint<NZCBaseSSubjectBase>;
+                    if (subjectHint == null)
                     {
                         throw new ArgumentException("Invalid hint");
                     }
-                    NZCFlwSFlowTrial trial = ((NZCFlwSFlowSubject)eh1.Data).Trial;
+                    NZCFlwSFlowTrial trial = ((NZCFlwSFlowSubject)subjectHint.Data).Trial;
                     // Trials not yet in the grid are ignored. A refresh triggered by another event
                     // will add them.
                     if (m_mapTrialToRowIndex.ContainsKey(trial))
@@ -173,13 +173,13 @@ namespace Melbelor.ZAF.Flow.UI
                     }
                     break;
                 case ApplicationEvent.MeasurementChanged:
-                    NZCBaseSEventHint<NZCBaseSMeasurementBase> eh2 = hint as NZCBaseSEventHint<NZCBaseSMeasurementBase>;
-                    if (!(hint is NZCBaseSEventHint<NZCBaseSMeasurementBase>))
+                    NZCBaseSEventHint<NZCBaseSMeasurementBase> measurementHint = hint as NZCBaseSEventHint<NZCBaseSMeasurementBase>;
+                    if (measurementHint == null)
                     {
                         throw new ArgumentException("Invalid hint");
                     }
                     // The trial is reached from the measurement through its subject.
-                    trial = ((NZCFlwSFlowMeasurement)eh2.Data).Subject.Trial;
+                    trial = ((NZCFlwSFlowMeasurement)measurementHint.Data).Subject.Trial;
                     if (m_mapTrialToRowIndex.ContainsKey(trial))
                     {
                         UpdateTrialValuesInGrid(trial);
