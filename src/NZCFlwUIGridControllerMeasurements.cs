@@ -46,13 +46,13 @@ namespace Melbelor.ZAF.Flow.UI
 		/// </summary>
 		/// <param name="dataGridView">the grid to control</param>
 		/// <param name="mainInterface">the main interface, needed for the current experiment</param>
-		/// <param name="measurementAndShapeSelectionInterface">the selection interface, needed to update the selection</param>
+		/// <param name="subjectAndMeasurementSelectionInterface">the selection interface, needed to update the selection</param>
 		public NZCFlwUIGridControllerMeasurements(DataGridView dataGridView, NZIBaseUIMainInterface mainInterface, 
-			NZIBaseUISubjectAndMeasurementSelectionInterface measurementAndShapeSelectionInterface)
+			NZIBaseUISubjectAndMeasurementSelectionInterface subjectAndMeasurementSelectionInterface)
 			: base(dataGridView, mainInterface)
 		{
 			// Save the selection interface in a local property variable
-			m_subjectAndMeasurementSelectionInterface = measurementAndShapeSelectionInterface;
+			m_subjectAndMeasurementSelectionInterface = subjectAndMeasurementSelectionInterface;
 
 			m_mapRowIndexToSubject = new Dictionary<int, NZCFlwSFlowSubject>();
 			m_mapMeasurementToRowIndex = new Dictionary<NZCFlwSFlowMeasurement, int>();
